@@ -1,0 +1,8 @@
+using System.Runtime.CompilerServices;
+
+namespace AEWrapper
+{
+    partial class AEUtil
+    {
+    }
+}
