@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.IO;
 using System.Reflection;
@@ -46,11 +45,7 @@ class InnerBridge : IDisposable
             {
                 if (!form1.IsDisposed)
                 {
-                    IDisposable dispo = form1 as IDisposable;
-                    if (dispo != null)
-                    {
-                        dispo.Dispose();
-                    }
+                    form1.Dispose();
                     form1 = null;
                 }
             }
@@ -100,13 +95,10 @@ class InnerBridge : IDisposable
 
             // Reading Handle forces the native window to exist before its owner is set.
             var hWndPointer = form1.Handle;
-            unchecked
-            {
-                // GWL_HWNDPARENT on a top-level window sets its owner, which keeps the window
-                // above the host window and tied to it.
-                const int GWL_HWNDPARENT = ((int)((-8)));
-                SetWindowLongPtrW(hWndPointer.ToInt64(), GWL_HWNDPARENT, hWnd);
-            }
+            // GWL_HWNDPARENT on a top-level window sets its owner, which keeps the window
+            // above the host window and tied to it.
+            const int GWL_HWNDPARENT = -8;
+            SetWindowLongPtrW(hWndPointer.ToInt64(), GWL_HWNDPARENT, hWnd);
 
             // Blocks until the form closes, since it runs its own message loop on the calling
             // thread.
@@ -125,10 +117,8 @@ class InnerBridge : IDisposable
         string assemblyFullPath = null;
         string assemblyPath = null;
         string assemblyFileName = null;
-        Exception exption = null;
 
         executingAssembly = Assembly.GetExecutingAssembly();
-        assemblyFullPath = null;
         try
         {
             assemblyPath = System.IO.Path.GetDirectoryName(executingAssembly.Location);
@@ -141,10 +131,9 @@ class InnerBridge : IDisposable
         }
         catch (Exception ex)
         {
-            exption = ex;
             // A failure is shown to the user with the path tried, and resolution then falls
             // through to null.
-            System.Windows.Forms.MessageBox.Show(assemblyFullPath + "\n" + exption.Message);
+            System.Windows.Forms.MessageBox.Show(assemblyFullPath + "\n" + ex.Message);
         }
 
         return null;
@@ -167,8 +156,7 @@ class InnerBridge : IDisposable
     private void OnCheck(Search_Replace_UI.Form1 arg1, Search_Replace_UI.CheckOption arg2)
     {
         // A fresh searcher is made for every check, so no state carries over between searches.
-        Searcher searcher = null;
-        searcher = new Searcher();
+        Searcher searcher = new Searcher();
         searcher.Check(arg1, arg2);
     }
 
