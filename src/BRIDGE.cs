@@ -153,11 +153,11 @@ class InnerBridge : IDisposable
         form1 = null;
     }
 
-    private void OnCheck(Search_Replace_UI.Form1 arg1, Search_Replace_UI.CheckOption arg2)
+    private void OnCheck(Search_Replace_UI.Form1 form, Search_Replace_UI.CheckOption option)
     {
         // A fresh searcher is made for every check, so no state carries over between searches.
         Searcher searcher = new Searcher();
-        searcher.Check(arg1, arg2);
+        searcher.Check(form, option);
     }
 
     private void OnBeginReplace()
