@@ -1,6 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
-using System.Runtime;
 
 namespace AEWrapper
 {
@@ -59,8 +57,7 @@ namespace AEWrapper
         /// </summary>
         public unsafe static implicit operator _AEGP_Footage**(FootageHandle footage)
         {
-            _AEGP_Footage** handle = footage.handle;
-            return handle;
+            return footage.handle;
         }
     }
 
@@ -113,9 +110,9 @@ namespace AEWrapper
         /// <summary>
         /// The pointer is stored as given, and the wrapper starts in the not-released state.
         /// </summary>
-        unsafe public ItemHandle(_AEGP_Item** _handle)
+        unsafe public ItemHandle(_AEGP_Item** handle)
         {
-            this.handle = _handle;
+            this.handle = handle;
             disposed = false;
         }
 
@@ -124,8 +121,7 @@ namespace AEWrapper
         /// </summary>
         public unsafe static implicit operator _AEGP_Item**(ItemHandle item)
         {
-            _AEGP_Item** handle = item.handle;
-            return handle;
+            return item.handle;
         }
     }
 }
