@@ -208,7 +208,6 @@ partial class Replacer
     }
 }
 
-[DefaultMember("Item")]
 class DicItems : Dictionary<Int32, AEWrapper.ItemHandle>
 {
 
